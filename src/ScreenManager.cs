@@ -178,7 +178,7 @@ namespace GameStateManagement
             buttonTextures[(int)images.RESUME] = content.Load<Texture2D>("resume");
             buttonTextures[(int)images.TUTORIAL] = content.Load<Texture2D>("tutorial");
             buttonTextures[(int)images.SOUNDON] = content.Load<Texture2D>("soundOn");
-            buttonTextures[(int)images.SOUNDOFF] = content.Load<Texture2D>("soundOFf");
+            buttonTextures[(int)images.SOUNDOFF] = content.Load<Texture2D>("soundOff");
             buttonTextures[(int)images.PRESSSTART] = content.Load<Texture2D>("pressStart");
             buttonTextures[(int)images.REWARDS] = content.Load<Texture2D>("rewards");
 
