@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,16 +10,6 @@ namespace GameStateManagement.Tests
 {
     public class MenuTests
     {
-        public static string Captured(Action run)
-        {
-            TextWriter console = Console.Out;
-            StringWriter captured = new StringWriter();
-            Console.SetOut(captured);
-            try { run(); }
-            finally { Console.SetOut(console); }
-            return captured.ToString();
-        }
-
         [Fact]
         public void StartShowsTheBackdropAndPressStartWithTheirContent()
         {
@@ -56,7 +45,7 @@ namespace GameStateManagement.Tests
         {
             string file = Path.Combine(Session.TempFolder(), "file");
             File.WriteAllText(file, "");
-            string said = Captured(() => Session.Run(Path.Combine(file, "storage"), NoDevice));
+            string said = Session.Captured(() => Session.Run(Path.Combine(file, "storage"), NoDevice));
             Assert.Contains("Save Device", said);
         }
 

@@ -206,7 +206,7 @@ namespace GameStateManagement.Tests
         [Fact]
         public void APurchasePageOpensTheMarketplaceOrTellsOfMissingPrivileges()
         {
-            string said = MenuTests.Captured(() => Session.Run(Session.TempFolder(), Purchase));
+            string said = Session.Captured(() => Session.Run(Session.TempFolder(), Purchase));
             Assert.Contains("Marketplace for One", said);
             Assert.Contains("Privledges", said);
         }

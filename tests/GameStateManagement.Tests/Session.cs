@@ -182,6 +182,20 @@ namespace GameStateManagement.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>
+        /// What the run wrote to the console, where the stand-ins tell of message boxes and the
+        /// marketplace.
+        /// </summary>
+        public static string Captured(Action run)
+        {
+            TextWriter console = Console.Out;
+            StringWriter captured = new StringWriter();
+            Console.SetOut(captured);
+            try { run(); }
+            finally { Console.SetOut(console); }
+            return captured.ToString();
+        }
+
         public static string SaveFile(string storageRoot)
         {
             return Path.Combine(storageRoot, "StorageDemo", Global.saveFileName);
