@@ -61,8 +61,8 @@ namespace GameStateManagement {
                 scale = .5f;
             else if (6 < scale)
                 scale = 6;
-            // This is checked every call while A is held, not only on the press.
-            if (gamePadState.IsButtonDown(Buttons.A)) {
+            // Only a new press closes the viewer, so the A that opened it does not.
+            if (gamePadState.IsButtonDown(Buttons.A) && input.LastGamePadStates[playerIndex].IsButtonUp(Buttons.A)) {
                 ExitScreen();
             }
             // The latch makes one click toggle once. It is cleared only on release.

@@ -220,7 +220,7 @@ namespace GameStateManagement.Tests
         }
 
         [Fact]
-        public void TheLegalViewerPansZoomsWithinItsLimitsAndFitsWidthThenHeight()
+        public void TheLegalViewerStaysOpenWhileTheOpeningAIsHeldPansZoomsFitsAndANewAClosesIt()
         {
             Session.Run(Session.TempFolder(), Viewer);
         }
@@ -229,12 +229,22 @@ namespace GameStateManagement.Tests
         {
             foreach (int wait in ToOptions(s))
                 yield return wait;
-            s.Press(Keys.Enter);
+            // The pad's A opens the viewer and is still held over the next updates: only a new
+            // press closes it.
+            GamePadState a = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A);
+            s.Pad(a);
             GameScreen legal = s.Top;
+            Assert.IsType<LegalMenuScreen>(legal);
+            InputState held = new InputState();
+            held.CurrentGamePadStates[0] = held.LastGamePadStates[0] = a;
+            legal.HandleInput(held);
+            yield return 40;
+            Assert.True(s.TopIs<LegalMenuScreen>());
             ReadingTests.PanZoomAndFit(s, legal);
             s.Tap(Buttons.A);
             Assert.True(legal.IsExiting);
-            yield break;
+            while (!s.TopIs<OptionsMenuScreen>())
+                yield return 1;
         }
 
         [Fact]
