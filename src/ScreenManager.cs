@@ -30,10 +30,10 @@ namespace GameStateManagement
         }
 
         /// <summary>
-        /// Both texture arrays have this many slots, indexed by the integer value of an images
-        /// name.
+        /// Both texture arrays have this many slots, one for each images name, indexed by its
+        /// integer value.
         /// </summary>
-        const int NUMBER_OF_IMAGES = 22;
+        const int NUMBER_OF_IMAGES = 38;
 
         SpriteBatch spriteBatch;
         SpriteFont font;

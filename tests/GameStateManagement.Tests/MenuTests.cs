@@ -24,6 +24,7 @@ namespace GameStateManagement.Tests
             Assert.All(s.Screens, screen => Assert.Equal(ScreenState.Active, screen.ScreenState));
             Assert.Equal(new Point(1280, 720), s.Game.GraphicsDevice.Viewport.Bounds.Size);
             Assert.NotNull(s.Manager.GetTexture(ScreenManager.images.SOUNDOFF));
+            Assert.Null(s.Manager.GetAlphaTexture(ScreenManager.images.BACKA));
         }
 
         [Fact]
