@@ -378,12 +378,12 @@ namespace GameStateManagement
                     //Top
                     if (Position.Y - (origin.Y * scale) < 0.0)
                     {
-                        // Same rule as for X, using the viewport height. The Y threshold is also
-                        // 640.
+                        // Same rule as for X, using the viewport height. The Y threshold is half
+                        // the height, 360.
                         origin.Y = (((float)Math.Abs(Position.Y - (origin.Y * scale)) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / ((float)comicImage[pageNumber].Height * scale)) * (float)comicImage[pageNumber].Height;
                     }
                     //Middle Y
-                    else if (Position.Y - (origin.Y * scale) < 640.0)
+                    else if (Position.Y - (origin.Y * scale) < 360.0)
                     {
                         origin.Y = ((ScreenManager.GraphicsDevice.Viewport.Height / 2 - (float)Math.Abs(Position.Y - (origin.Y * scale))) / ((float)comicImage[pageNumber].Height * scale)) * (float)comicImage[pageNumber].Height;
                     }

@@ -154,7 +154,7 @@ namespace GameStateManagement {
                 origin.X = comicImage[pageNumber].Width * amountOfWidth;
                 if (Position.Y - origin.Y * scale < 0) {
                     amountOfWidth = (float)(Math.Abs(Position.Y - origin.Y * scale) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale);
-                } else if (Position.Y - origin.Y * scale < 640) {
+                } else if (Position.Y - origin.Y * scale < 360) {
                     amountOfWidth = (float)(ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - origin.Y * scale)) / (comicImage[pageNumber].Height * scale);
                 } else {
                     amountOfWidth = 0;
