@@ -624,12 +624,21 @@ namespace GameStateManagement
             {
                 // read from the save file
                 Stream stream = container.OpenFile(filename, FileMode.Open);
-                XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-                data = (SaveGameData)serializer.Deserialize(stream);
-
-                // Close the file.
-                stream.Close();
-                container.Dispose();
+                try
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
+                    data = (SaveGameData)serializer.Deserialize(stream);
+                }
+                catch (InvalidOperationException)
+                {
+                    // A save file that can't be read leaves data unchanged, as a missing one does.
+                }
+                finally
+                {
+                    // Close the file.
+                    stream.Close();
+                    container.Dispose();
+                }
             }
         }
         #endregion

@@ -126,7 +126,7 @@ namespace GameStateManagement {
                                                             messageTexture.Width,
                                                             messageTexture.Height),
                                                             null,
-                                                            Color.White,
+                                                            color,
                                                             0,
                                                             new Vector2(messageTexture.Width / 2, messageTexture.Height / 2),
                                                             SpriteEffects.None, 0);
