@@ -209,7 +209,6 @@ namespace GameStateManagement
                 {
                     LoadContent();
                 }
-                Vector2 textPosition = new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - gameFont.MeasureString("Insert Gameplay Here").X / 2, 200);
             }
         }
 
@@ -221,7 +220,6 @@ namespace GameStateManagement
             // Look up inputs for the active player profile.
             int playerIndex = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
             GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
 
             // The game pauses either if the user presses the pause button, or if
@@ -351,7 +349,6 @@ namespace GameStateManagement
                 // centred there.
                 if (movement.X != 0 || movement.Y != 0 || gamePadState.Triggers.Left != 0 || gamePadState.Triggers.Right != 0)
                 {
-                    Vector2 oldPos = Position;
                     Vector2 oldOrg = origin;
                     //Left Hand Side
                     if (Position.X - (origin.X * scale) < 0.0)
@@ -396,7 +393,6 @@ namespace GameStateManagement
                     Vector2 change = origin - oldOrg;
                     Position.X += change.X * scale;
                     Position.Y += change.Y * scale;
-                    oldOrg = new Vector2();
                 }
 
                 //On the purchase page, A opens the marketplace

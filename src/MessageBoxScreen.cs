@@ -100,19 +100,9 @@ namespace GameStateManagement {
         /// </summary>
         public override void Draw(GameTime gameTime) {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
 
             // Darken down any other screens that were drawn beneath the popup.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
-            Vector2 textSize = font.MeasureString(message);
-            Vector2 textPosition = (viewportSize - textSize) / 2;
-
-            Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - 32,
-                                                          (int)textPosition.Y - 16,
-                                                          (int)textSize.X + 64,
-                                                          (int)textSize.Y + 32);
 
             // Fade the popup alpha during transitions.
             Color color = Color.White * TransitionAlpha;

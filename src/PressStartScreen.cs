@@ -166,11 +166,6 @@ namespace GameStateManagement
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
-
-            byte fade = (byte)(TransitionAlpha);
-
             spriteBatch.Begin(SpriteSortMode.Immediate                                                                , BlendState.Opaque);
             spriteBatch.End();
 

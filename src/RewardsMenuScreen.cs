@@ -42,7 +42,6 @@ namespace GameStateManagement {
             // that player's pad is read.
             int playerIndex = (int)ControllingPlayer.Value;
 
-            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
             GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
 
             Vector2 amount = gamePadState.ThumbSticks.Left;
@@ -136,9 +135,7 @@ namespace GameStateManagement {
             // scale. The image's top-left stays put, and later zooms pivot about the centre.
             if (0 < amount.X || 0 > amount.X || 0 < amount.Y || 0 > amount.Y || 0 < gamePadState.Triggers.Left || 0 < gamePadState.Triggers.Right) {
                 float amountOfWidth;
-                Vector2 oldPosition;
                 Vector2 oldOrigin;
-                oldPosition = Position;
                 oldOrigin = origin;
                 if (Position.X - origin.X * scale < 0) {
                     // For example, with a 1280 viewport, scale 1 and the left edge at -360, (360 +
@@ -193,8 +190,6 @@ namespace GameStateManagement {
 
         public override void Draw(GameTime gameTime) {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Viewport view = ScreenManager.GraphicsDevice.Viewport;
-            Rectangle fullscreen = new Rectangle(0, 0, view.Width, view.Height);
             // The image can be smaller than the screen, so the leftover area is cleared to black.
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, Color.Black, 0, 0);
 
