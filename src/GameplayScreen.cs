@@ -269,7 +269,7 @@ namespace GameStateManagement
                         // Fits the page width to 80% of the viewport. For example, a 1280 wide
                         // viewport and a 1000 pixel page give 1024 / 1000 = 1.024. This skips the
                         // clamp until the next zoom input.
-                        scale = ((float)ScreenManager.GraphicsDevice.Viewport.Width * 0.8f) / comicImage[pageNumber].Width;
+                        scale = (ScreenManager.GraphicsDevice.Viewport.Width * 0.8f) / comicImage[pageNumber].Width;
                         Position.X = 128;
                         origin.X = 0;
                         lastStateFullWidth = true;
@@ -278,7 +278,7 @@ namespace GameStateManagement
                     {
                         // Fits the page height to 80% of the viewport. For example, a 720 high
                         // viewport and a 1200 pixel page give 576 / 1200 = 0.48.
-                        scale = ((float)ScreenManager.GraphicsDevice.Viewport.Height * 0.8f) / comicImage[pageNumber].Height;
+                        scale = (ScreenManager.GraphicsDevice.Viewport.Height * 0.8f) / comicImage[pageNumber].Height;
                         Position.X = 128;
                         Position.Y = 72;
                         origin.X = 0;
@@ -356,7 +356,7 @@ namespace GameStateManagement
                         // The page's left edge is off screen. The pivot is (distance past the edge
                         // + half the viewport) / scale. For example, an edge at -200, width 1280
                         // and scale 2 give (200 + 640) / 2 = 420.
-                        origin.X = (((float)Math.Abs(Position.X - (origin.X * scale)) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale)) * comicImage[pageNumber].Width;
+                        origin.X = ((Math.Abs(Position.X - (origin.X * scale)) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale)) * comicImage[pageNumber].Width;
                     }
                     //Middle X
                     else if (Position.X - (origin.X * scale) < 640.0)
@@ -364,7 +364,7 @@ namespace GameStateManagement
                         // The left edge lies between 0 and 640. The pivot is (half the viewport -
                         // edge) / scale. For example, an edge at 128, width 1280 and scale 1 give
                         // 512.
-                        origin.X = ((ScreenManager.GraphicsDevice.Viewport.Width / 2 - (float)Math.Abs(Position.X - (origin.X * scale))) / (comicImage[pageNumber].Width * scale)) * comicImage[pageNumber].Width;
+                        origin.X = ((ScreenManager.GraphicsDevice.Viewport.Width / 2 - Math.Abs(Position.X - (origin.X * scale))) / (comicImage[pageNumber].Width * scale)) * comicImage[pageNumber].Width;
                     }
                     else
                     {
@@ -377,12 +377,12 @@ namespace GameStateManagement
                     {
                         // Same rule as for X, using the viewport height. The Y threshold is half
                         // the height, 360.
-                        origin.Y = (((float)Math.Abs(Position.Y - (origin.Y * scale)) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / ((float)comicImage[pageNumber].Height * scale)) * (float)comicImage[pageNumber].Height;
+                        origin.Y = ((Math.Abs(Position.Y - (origin.Y * scale)) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale)) * comicImage[pageNumber].Height;
                     }
                     //Middle Y
                     else if (Position.Y - (origin.Y * scale) < 360.0)
                     {
-                        origin.Y = ((ScreenManager.GraphicsDevice.Viewport.Height / 2 - (float)Math.Abs(Position.Y - (origin.Y * scale))) / ((float)comicImage[pageNumber].Height * scale)) * (float)comicImage[pageNumber].Height;
+                        origin.Y = ((ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - (origin.Y * scale))) / (comicImage[pageNumber].Height * scale)) * comicImage[pageNumber].Height;
                     }
                     else
                     {

@@ -142,9 +142,9 @@ namespace GameStateManagement {
                 if (Position.X - origin.X * scale < 0) {
                     // For example, with a 1280 viewport, scale 1 and the left edge at -360, (360 +
                     // 640) / width gives origin.X = 1000.
-                    amountOfWidth = (float)(Math.Abs(Position.X - origin.X * scale) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale);
+                    amountOfWidth = (Math.Abs(Position.X - origin.X * scale) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale);
                 } else if (Position.X - origin.X * scale < 640) {
-                    amountOfWidth = (float)(ScreenManager.GraphicsDevice.Viewport.Width / 2 - Math.Abs(Position.X - origin.X * scale)) / (comicImage[pageNumber].Width * scale);
+                    amountOfWidth = (ScreenManager.GraphicsDevice.Viewport.Width / 2 - Math.Abs(Position.X - origin.X * scale)) / (comicImage[pageNumber].Width * scale);
                 } else {
                     // If the left edge is at or past 640, the pivot falls back to the image's left
                     // edge.
@@ -152,9 +152,9 @@ namespace GameStateManagement {
                 }
                 origin.X = comicImage[pageNumber].Width * amountOfWidth;
                 if (Position.Y - origin.Y * scale < 0) {
-                    amountOfWidth = (float)(Math.Abs(Position.Y - origin.Y * scale) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale);
+                    amountOfWidth = (Math.Abs(Position.Y - origin.Y * scale) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale);
                 } else if (Position.Y - origin.Y * scale < 360) {
-                    amountOfWidth = (float)(ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - origin.Y * scale)) / (comicImage[pageNumber].Height * scale);
+                    amountOfWidth = (ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - origin.Y * scale)) / (comicImage[pageNumber].Height * scale);
                 } else {
                     amountOfWidth = 0;
                 }
