@@ -68,8 +68,8 @@ namespace GameStateManagement
         public Texture2D Texture
         {
 
-            // Slot 0 is CONTROLS, so every menu entry is sized by the controls image.
-            get { return buttonTextures[0]; }
+            // Every menu entry is sized by the controls image.
+            get { return buttonTextures[(int)images.CONTROLS]; }
         }
 
         public Texture2D GetTexture(images position)
