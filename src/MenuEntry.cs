@@ -54,7 +54,7 @@ namespace GameStateManagement
 
         Vector2 imagePosition;
 
-        public ScreenManager.images ImagePosition
+        public ScreenManager.images WhichImage
         {
             get { return whichImage; }
             set { whichImage = value; }

@@ -59,11 +59,11 @@ namespace GameStateManagement {
         void SoundMenuEntrySelected(object sender, PlayerIndexEventArgs e) {
             // The toggle keys off the shown image. The image and Global.soundsOn are always
             // changed together here.
-            if (soundMenuEntry.ImagePosition == ScreenManager.images.SOUNDON) {
-                soundMenuEntry.ImagePosition = ScreenManager.images.SOUNDOFF;
+            if (soundMenuEntry.WhichImage == ScreenManager.images.SOUNDON) {
+                soundMenuEntry.WhichImage = ScreenManager.images.SOUNDOFF;
                 Global.soundsOn = false;
             } else {
-                soundMenuEntry.ImagePosition = ScreenManager.images.SOUNDON;
+                soundMenuEntry.WhichImage = ScreenManager.images.SOUNDON;
                 Global.soundsOn = true;
             }
         }

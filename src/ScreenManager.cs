@@ -72,15 +72,15 @@ namespace GameStateManagement
             get { return buttonTextures[(int)images.CONTROLS]; }
         }
 
-        public Texture2D GetTexture(images position)
+        public Texture2D GetTexture(images image)
         {
             // A name with no content loaded for it in LoadContent returns null here.
-            return buttonTextures[(int)position];
+            return buttonTextures[(int)image];
         }
 
-        public Texture2D GetAlphaTexture(images position)
+        public Texture2D GetAlphaTexture(images image)
         {
-            return alphaButtonTextures[(int)position];
+            return alphaButtonTextures[(int)image];
         }
 
 

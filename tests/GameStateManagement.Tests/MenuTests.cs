@@ -202,10 +202,10 @@ namespace GameStateManagement.Tests
             s.Press(Keys.Down);
             s.Press(Keys.Enter);
             Assert.False(Global.soundsOn);
-            Assert.Equal(ScreenManager.images.SOUNDOFF, sound.ImagePosition);
+            Assert.Equal(ScreenManager.images.SOUNDOFF, sound.WhichImage);
             s.Press(Keys.Enter);
             Assert.True(Global.soundsOn);
-            Assert.Equal(ScreenManager.images.SOUNDON, sound.ImagePosition);
+            Assert.Equal(ScreenManager.images.SOUNDON, sound.WhichImage);
 
             s.Press(Keys.Down);
             s.Press(Keys.Enter);
