@@ -136,32 +136,32 @@ namespace GameStateManagement {
             // image pixel under the screen centre, and Position shifts by the same change times
             // scale. The page's top-left stays put, and later zooms pivot about the centre.
             if (0 < amount.X || 0 > amount.X || 0 < amount.Y || 0 > amount.Y || 0 < gamePadState.Triggers.Left || 0 < gamePadState.Triggers.Right) {
-                float amountOfWidth;
+                float fractionOfSize;
                 Vector2 oldOrigin;
                 oldOrigin = origin;
                 if (Position.X - origin.X * scale < 0) {
                     // For example, with a 1280 viewport, scale 1 and the left edge at -360, (360 +
                     // 640) / width gives origin.X = 1000.
-                    amountOfWidth = (Math.Abs(Position.X - origin.X * scale) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale);
+                    fractionOfSize = (Math.Abs(Position.X - origin.X * scale) + ScreenManager.GraphicsDevice.Viewport.Width / 2) / (comicImage[pageNumber].Width * scale);
                 } else if (Position.X - origin.X * scale < 640) {
-                    amountOfWidth = (ScreenManager.GraphicsDevice.Viewport.Width / 2 - Math.Abs(Position.X - origin.X * scale)) / (comicImage[pageNumber].Width * scale);
+                    fractionOfSize = (ScreenManager.GraphicsDevice.Viewport.Width / 2 - Math.Abs(Position.X - origin.X * scale)) / (comicImage[pageNumber].Width * scale);
                 } else {
                     // If the left edge is at or past 640, the pivot falls back to the image's left
                     // edge.
-                    amountOfWidth = 0;
+                    fractionOfSize = 0;
                 }
-                origin.X = comicImage[pageNumber].Width * amountOfWidth;
+                origin.X = comicImage[pageNumber].Width * fractionOfSize;
                 if (Position.Y - origin.Y * scale < 0) {
-                    amountOfWidth = (Math.Abs(Position.Y - origin.Y * scale) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale);
+                    fractionOfSize = (Math.Abs(Position.Y - origin.Y * scale) + ScreenManager.GraphicsDevice.Viewport.Height / 2) / (comicImage[pageNumber].Height * scale);
                 } else if (Position.Y - origin.Y * scale < 360) {
-                    amountOfWidth = (ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - origin.Y * scale)) / (comicImage[pageNumber].Height * scale);
+                    fractionOfSize = (ScreenManager.GraphicsDevice.Viewport.Height / 2 - Math.Abs(Position.Y - origin.Y * scale)) / (comicImage[pageNumber].Height * scale);
                 } else {
-                    amountOfWidth = 0;
+                    fractionOfSize = 0;
                 }
-                origin.Y = comicImage[pageNumber].Height * amountOfWidth;
-                Vector2 helper = origin - oldOrigin;
-                Position.X += (helper.X) * scale;
-                Position.Y += (helper.Y) * scale;
+                origin.Y = comicImage[pageNumber].Height * fractionOfSize;
+                Vector2 change = origin - oldOrigin;
+                Position.X += (change.X) * scale;
+                Position.Y += (change.Y) * scale;
             }
         }
         /// <summary>

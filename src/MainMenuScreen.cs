@@ -17,42 +17,42 @@ namespace GameStateManagement
         public MainMenuScreen() : base("Main Menu")
         {
             // Create our menu entries.
-            MenuEntry playGameMenuEntry = new MenuEntry("Issue 1", ScreenManager.images.I1, 190, 285);
+            MenuEntry playGameMenuEntry1 = new MenuEntry("Issue 1", ScreenManager.images.I1, 190, 285);
             // The left column sits at x 190, with rows 85 pixels apart (285, 370, 455, 540). These
             // coordinates are nonzero, so MenuEntry draws at them rather than at the position
             // MenuScreen assigns.
-            MenuEntry t2 = new MenuEntry("Issue 2", ScreenManager.images.I2, 190, 370);
-            MenuEntry t3 = new MenuEntry("Issue 3", ScreenManager.images.I3, 190, 455);
-            MenuEntry t4 = new MenuEntry("Issue 4", ScreenManager.images.I4, 190, 540);
+            MenuEntry playGameMenuEntry2 = new MenuEntry("Issue 2", ScreenManager.images.I2, 190, 370);
+            MenuEntry playGameMenuEntry3 = new MenuEntry("Issue 3", ScreenManager.images.I3, 190, 455);
+            MenuEntry playGameMenuEntry4 = new MenuEntry("Issue 4", ScreenManager.images.I4, 190, 540);
             // The right column sits at x 985 and starts 50 pixels higher than the left, at 235. It
             // keeps the 85-pixel step down to Exit at 575.
-            MenuEntry t5 = new MenuEntry("Issue 5", ScreenManager.images.I5, 985, 235);
-            MenuEntry t6 = new MenuEntry("Issue 6", ScreenManager.images.I6, 985, 320);
-            MenuEntry t7 = new MenuEntry("Issue 7", ScreenManager.images.I7, 985, 405);
+            MenuEntry playGameMenuEntry5 = new MenuEntry("Issue 5", ScreenManager.images.I5, 985, 235);
+            MenuEntry playGameMenuEntry6 = new MenuEntry("Issue 6", ScreenManager.images.I6, 985, 320);
+            MenuEntry playGameMenuEntry7 = new MenuEntry("Issue 7", ScreenManager.images.I7, 985, 405);
             MenuEntry optionsMenuEntry = new MenuEntry("Options", ScreenManager.images.OPTIONS, 985, 490);
             MenuEntry exitMenuEntry = new MenuEntry("Exit", ScreenManager.images.EXIT, 985, 575);
 
             // Hook up menu event handlers.
-            playGameMenuEntry.Selected += PlayGameMenuEntrySelected1;
-            t2.Selected += PlayGameMenuEntrySelected2;
-            t3.Selected += PlayGameMenuEntrySelected3;
-            t4.Selected += PlayGameMenuEntrySelected4;
-            t5.Selected += PlayGameMenuEntrySelected5;
-            t6.Selected += PlayGameMenuEntrySelected6;
-            t7.Selected += PlayGameMenuEntrySelected7;
+            playGameMenuEntry1.Selected += PlayGameMenuEntrySelected1;
+            playGameMenuEntry2.Selected += PlayGameMenuEntrySelected2;
+            playGameMenuEntry3.Selected += PlayGameMenuEntrySelected3;
+            playGameMenuEntry4.Selected += PlayGameMenuEntrySelected4;
+            playGameMenuEntry5.Selected += PlayGameMenuEntrySelected5;
+            playGameMenuEntry6.Selected += PlayGameMenuEntrySelected6;
+            playGameMenuEntry7.Selected += PlayGameMenuEntrySelected7;
             optionsMenuEntry.Selected += OptionsMenuEntrySelected;
             // Exit goes through the same cancel path as backing out of the menu, so it also asks
             // for confirmation before quitting.
             exitMenuEntry.Selected += OnCancel;
 
             // Add entries to the menu.
-            MenuEntries.Add(playGameMenuEntry);
-            MenuEntries.Add(t2);
-            MenuEntries.Add(t3);
-            MenuEntries.Add(t4);
-            MenuEntries.Add(t5);
-            MenuEntries.Add(t6);
-            MenuEntries.Add(t7);
+            MenuEntries.Add(playGameMenuEntry1);
+            MenuEntries.Add(playGameMenuEntry2);
+            MenuEntries.Add(playGameMenuEntry3);
+            MenuEntries.Add(playGameMenuEntry4);
+            MenuEntries.Add(playGameMenuEntry5);
+            MenuEntries.Add(playGameMenuEntry6);
+            MenuEntries.Add(playGameMenuEntry7);
             MenuEntries.Add(optionsMenuEntry);
             MenuEntries.Add(exitMenuEntry);
         }

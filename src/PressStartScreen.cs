@@ -29,9 +29,9 @@ namespace GameStateManagement
         {
             // add menu entries
 
-            MenuEntry spotEntry = new MenuEntry("Press A to start", ScreenManager.images.PRESSSTART, 600, 330);
-            spotEntry.Selected += StartMenuEntrySelected;
-            MenuEntries.Add(spotEntry);
+            MenuEntry startMenuEntry = new MenuEntry("Press A to start", ScreenManager.images.PRESSSTART, 600, 330);
+            startMenuEntry.Selected += StartMenuEntrySelected;
+            MenuEntries.Add(startMenuEntry);
 
         }
 
