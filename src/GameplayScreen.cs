@@ -22,7 +22,6 @@ namespace GameStateManagement
         private const int MAXISSUES = 10;
         // private variables
         private ContentManager content;
-        private SpriteFont gameFont;
 
         private SaveGameData savedGameData;
         private Texture2D[] comicImage;
@@ -105,8 +104,6 @@ namespace GameStateManagement
             numberOfImages[8] = 17;
             numberOfImages[9] = 17;
 
-
-            gameFont = content.Load<SpriteFont>("gamefont");
 
             // Trial cuts issues 2 to 10 to two pages. Issue 1 keeps all 17 as the free preview.
             if (Guide.IsTrialMode)
